@@ -1,0 +1,11 @@
+namespace CaltaLia
+{
+    /// <summary>
+    /// Kind of UI animation: fading by alpha or moving by translation.
+    /// </summary>
+    public enum UIAnimatType
+    {
+        Alpha,
+        Translation,
+    }
+}
