@@ -197,12 +197,12 @@ namespace Valmevia
             if (panelAnimat.Played)
             {
                 btn.transform.localScale = new Vector3(1, 1, 1);
-                panelAnimat.Close();
+                panelAnimat.Close(null);
             }
             else
             {
                 btn.transform.localScale = new Vector3(-1, 1, 1);
-                panelAnimat.Play();
+                panelAnimat.Play(null);
             }
         }
 

@@ -576,7 +576,7 @@ namespace Valmevia
                                 // For example, at level 1 against level 3 with EatFood 2, the
                                 // result is 2 * 2 * 1 = 4. This fish gains 4 and the bigger fish
                                 // loses 4.
-                                int citeScore = Math.Abs(this.Level - fish.Level) * this.config.EatFood * this.Level;
+                                int citeScore = Math.Abs(this.Level - fish.Level) * config.EatFood * this.Level;
                                 UpdateScore(citeScore);
                                 fish.UpdateScore(-citeScore);
                             }

@@ -57,7 +57,7 @@ namespace Valmevia
         protected virtual void Callback(string context)
         {
             var data = JsonMapper.ToObject(context);
-            if (!data.Contains(EventID))
+            if (!data.ContainsKey(EventID))
             {
                 //非本平台事件
                 return;

@@ -41,6 +41,21 @@ namespace Valmevia
         }
 
         /// <summary>
+        /// Resources.Load of path + name, kept in the cache under that path until unloaded.
+        /// </summary>
+        public T GetResource<T>(string name, string path) where T : UnityEngine.Object
+        {
+            UnityEngine.Object asset;
+            if (!cache.TryGetValue(path + name, out asset) || asset == null)
+            {
+                asset = Resources.Load<T>(path + name);
+                if (asset != null)
+                    cache[path + name] = asset;
+            }
+            return asset as T;
+        }
+
+        /// <summary>
         /// 释放资源缓冲
         /// </summary>
         public void UnloadResource(string name)

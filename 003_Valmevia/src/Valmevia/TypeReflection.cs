@@ -5,8 +5,8 @@ namespace Valmevia
     public static class TypeReflection
     {
         /// <summary>
-        /// Separators are defined here; splitting is done inside Utilities, so these may not be
-        /// what it actually uses.
+        /// Separators handed to Utilities for array cells: ';' between items, '&' between inner
+        /// arrays, as CSVReader.Write writes them.
         /// </summary>
         internal const char kSeparatorArray = ';';
         internal const char kSeparatorArray2D = '&';
@@ -36,31 +36,31 @@ namespace Valmevia
             elementType["boolean"] = input => Convert.ToBoolean(input);
             elementType["double"] = input => Convert.ToDouble(input);
             
-            elementType["int[]"] = input => Utilities.ConvertToArray<int>(input, (str) => Convert.ToInt32(str));
-            elementType["int16[]"] = input => Utilities.ConvertToArray<Int16>(input, (str) => Convert.ToInt16(str));
-            elementType["int32[]"] = input => Utilities.ConvertToArray<Int32>(input, (str) => Convert.ToInt32(str));
-            elementType["int64[]"] = input => Utilities.ConvertToArray<Int64>(input, (str) => Convert.ToInt64(str));
-            elementType["float[]"] = input => Utilities.ConvertToArray<float>(input, (str) => Convert.ToSingle(str));
-            elementType["bool[]"] = input => Utilities.ConvertToArray<bool>(input, (str) => Convert.ToBoolean(str));
-            elementType["string[]"] = input => Utilities.ConvertToArray<string>(input, (str) => str);
-            elementType["uint16[]"] = input => Utilities.ConvertToArray<UInt16>(input, (str) => Convert.ToUInt16(str));
-            elementType["uint32[]"] = input => Utilities.ConvertToArray<UInt32>(input, (str) => Convert.ToUInt32(str));
-            elementType["uint64[]"] = input => Utilities.ConvertToArray<UInt64>(input, (str) => Convert.ToUInt64(str));
-            elementType["double[]"] = input => Utilities.ConvertToArray<double>(input, (str) => Convert.ToDouble(str));
-            elementType["long[]"] = input => Utilities.ConvertToArray<long>(input, (str) => Convert.ToInt64(str));
+            elementType["int[]"] = input => Utilities.ConvertToArray<int>(input, (str) => Convert.ToInt32(str), kSeparatorArray);
+            elementType["int16[]"] = input => Utilities.ConvertToArray<Int16>(input, (str) => Convert.ToInt16(str), kSeparatorArray);
+            elementType["int32[]"] = input => Utilities.ConvertToArray<Int32>(input, (str) => Convert.ToInt32(str), kSeparatorArray);
+            elementType["int64[]"] = input => Utilities.ConvertToArray<Int64>(input, (str) => Convert.ToInt64(str), kSeparatorArray);
+            elementType["float[]"] = input => Utilities.ConvertToArray<float>(input, (str) => Convert.ToSingle(str), kSeparatorArray);
+            elementType["bool[]"] = input => Utilities.ConvertToArray<bool>(input, (str) => Convert.ToBoolean(str), kSeparatorArray);
+            elementType["string[]"] = input => Utilities.ConvertToArray<string>(input, (str) => str, kSeparatorArray);
+            elementType["uint16[]"] = input => Utilities.ConvertToArray<UInt16>(input, (str) => Convert.ToUInt16(str), kSeparatorArray);
+            elementType["uint32[]"] = input => Utilities.ConvertToArray<UInt32>(input, (str) => Convert.ToUInt32(str), kSeparatorArray);
+            elementType["uint64[]"] = input => Utilities.ConvertToArray<UInt64>(input, (str) => Convert.ToUInt64(str), kSeparatorArray);
+            elementType["double[]"] = input => Utilities.ConvertToArray<double>(input, (str) => Convert.ToDouble(str), kSeparatorArray);
+            elementType["long[]"] = input => Utilities.ConvertToArray<long>(input, (str) => Convert.ToInt64(str), kSeparatorArray);
 
-            elementType["int[][]"] = input => Utilities.ConvertToArray2D<int>(input, (str) => Convert.ToInt32(str));
-            elementType["int16[][]"] = input => Utilities.ConvertToArray2D<Int16>(input, (str) => Convert.ToInt16(str));
-            elementType["int32[][]"] = input => Utilities.ConvertToArray2D<Int32>(input, (str) => Convert.ToInt32(str));
-            elementType["int64[][]"] = input => Utilities.ConvertToArray2D<Int64>(input, (str) => Convert.ToInt64(str));
-            elementType["float[][]"] = input => Utilities.ConvertToArray2D<float>(input, (str) => Convert.ToSingle(str));
-            elementType["bool[][]"] = input => Utilities.ConvertToArray2D<bool>(input, (str) => Convert.ToBoolean(str));
-            elementType["string[][]"] = input => Utilities.ConvertToArray2D<string>(input, (str) => str);
-            elementType["uint16[][]"] = input => Utilities.ConvertToArray2D<UInt16>(input, (str) => Convert.ToUInt16(str));
-            elementType["uint32[][]"] = input => Utilities.ConvertToArray2D<UInt32>(input, (str) => Convert.ToUInt32(str));
-            elementType["uint64[][]"] = input => Utilities.ConvertToArray2D<UInt64>(input, (str) => Convert.ToUInt64(str));
-            elementType["double[][]"] = input => Utilities.ConvertToArray2D<double>(input, (str) => Convert.ToDouble(str));
-            elementType["long[][]"] = input => Utilities.ConvertToArray2D<long>(input, (str) => Convert.ToInt64(str));
+            elementType["int[][]"] = input => Utilities.ConvertToArray2D<int>(input, (str) => Convert.ToInt32(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["int16[][]"] = input => Utilities.ConvertToArray2D<Int16>(input, (str) => Convert.ToInt16(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["int32[][]"] = input => Utilities.ConvertToArray2D<Int32>(input, (str) => Convert.ToInt32(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["int64[][]"] = input => Utilities.ConvertToArray2D<Int64>(input, (str) => Convert.ToInt64(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["float[][]"] = input => Utilities.ConvertToArray2D<float>(input, (str) => Convert.ToSingle(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["bool[][]"] = input => Utilities.ConvertToArray2D<bool>(input, (str) => Convert.ToBoolean(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["string[][]"] = input => Utilities.ConvertToArray2D<string>(input, (str) => str, kSeparatorArray2D, kSeparatorArray);
+            elementType["uint16[][]"] = input => Utilities.ConvertToArray2D<UInt16>(input, (str) => Convert.ToUInt16(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["uint32[][]"] = input => Utilities.ConvertToArray2D<UInt32>(input, (str) => Convert.ToUInt32(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["uint64[][]"] = input => Utilities.ConvertToArray2D<UInt64>(input, (str) => Convert.ToUInt64(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["double[][]"] = input => Utilities.ConvertToArray2D<double>(input, (str) => Convert.ToDouble(str), kSeparatorArray2D, kSeparatorArray);
+            elementType["long[][]"] = input => Utilities.ConvertToArray2D<long>(input, (str) => Convert.ToInt64(str), kSeparatorArray2D, kSeparatorArray);
         }
         public static ConvertStringToObject TryGetConverter(string type)
         {
