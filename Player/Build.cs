@@ -1,4 +1,5 @@
 using UnityEngine;
+using Valmevia;
 
 namespace Player
 {
@@ -10,12 +11,18 @@ namespace Player
     {
         public static readonly string[][] Scenes =
         {
-            new[] { "Logo", "GameApp: GameApp(enableLog=true)\nLogoScene: LogoScene(m_Id=Logo)" },
-            new[] { "Login", "LoginScene: LoginScene(m_Id=Login)" },
-            new[] { "Loading", "LoadingScene: LoadingScene(m_Id=Loading)" },
-            new[] { "Main", "MainScene: MainScene(m_Id=Main)" },
-            new[] { "Fish", "FishScene: FishScene(m_Id=Fish)" },
+            new[] { "Logo", Holding(typeof(GameApp), "enableLog=true") + "\n" + Holding(typeof(LogoScene), "m_Id=Logo") },
+            new[] { "Login", Holding(typeof(LoginScene), "m_Id=Login") },
+            new[] { "Loading", Holding(typeof(LoadingScene), "m_Id=Loading") },
+            new[] { "Main", Holding(typeof(MainScene), "m_Id=Main") },
+            new[] { "Fish", Holding(typeof(FishScene), "m_Id=Fish") },
         };
+
+        /// <summary>One object of the scene, named after the component it holds, in the prefab text format.</summary>
+        static string Holding(System.Type component, string fields)
+        {
+            return component.Name + ": " + component.Name + "(" + fields + ")";
+        }
 
         /// <summary>Registers the scene list and loads the first scene.</summary>
         public static void Start()

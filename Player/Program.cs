@@ -18,6 +18,7 @@ namespace Player
         public static int Main(string[] args)
         {
             Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".valmevia");
+            Engine.FrameEnded += LogWindows;
             Build.Start();
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
@@ -64,6 +65,21 @@ namespace Player
             }
         }
 
+        static string[] shown = new string[0];
+
+        /// <summary>Logs each object that appears on or leaves UIRoot, as the player would see it.</summary>
+        static void LogWindows()
+        {
+            GameObject root = GameObject.Find("UIRoot");
+            string[] now = root == null ? new string[0] :
+                root.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<Camera>() == null).Select(t => t.gameObject.name).ToArray();
+            foreach (string name in now.Except(shown))
+                Console.WriteLine("UI + " + name);
+            foreach (string name in shown.Except(now))
+                Console.WriteLine("UI - " + name);
+            shown = now;
+        }
+
         static bool Press(KeyCode key)
         {
             Input.Press(key);
@@ -91,7 +107,7 @@ namespace Player
                 return;
             sb.Append(new string(' ', depth * 2)).Append(t.gameObject.name);
             Text text = t.GetComponent<Text>();
-            if (text != null && text.enabled)
+            if (text != null)
                 sb.Append(" [Text \"").Append(text.text).Append("\"]");
             Image image = t.GetComponent<Image>();
             if (image != null && image.enabled)

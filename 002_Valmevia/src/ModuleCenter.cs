@@ -8,8 +8,10 @@ namespace Valmevia
         public static void Initialize()
         {
             // EffectManager and EntityManager read ConfigPool in Initialize, so the pool is set up
-            // before any manager.
+            // before any manager; the persistent folder is created before the managers that save
+            // into it.
             Singleton<ConfigPool>.Instance.Initialize();
+            Singleton<ResourcesManager>.Instance.Initialize();
             MonoSingleton<PoolManager>.GetSingleton();
             MonoSingleton<WindowManager>.GetSingleton();
             MonoSingleton<FishDebrisManager>.GetSingleton();
@@ -19,7 +21,6 @@ namespace Valmevia
             MonoSingleton<SoundManager>.GetSingleton();
             MonoSingleton<DropManager>.GetSingleton();
             MonoSingleton<PlayerManager>.GetSingleton();
-            Singleton<ResourcesManager>.Instance.Initialize();
         }
 
         /// <summary>

@@ -58,6 +58,7 @@ namespace UnityEngine
                 if (!root.keepOnLoad) DestroyNow(root);
             }
             ActiveScene = sceneName;
+            Debug.Log("Scene: " + sceneName);
             List<GameObject> built = PrefabLoader.Build(text, false);
             foreach (GameObject go in built) AwakeTree(go);
         }

@@ -77,6 +77,13 @@ namespace UnityEngine
         {
             Type t;
             if (types.TryGetValue(typeName, out t)) return t;
+            foreach (Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (AssemblyName reference in loaded.GetReferencedAssemblies())
+                {
+                    try { Assembly.Load(reference); } catch (Exception) { }
+                }
+            }
             t = AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
                 .Where(x => typeof(Component).IsAssignableFrom(x) && !x.IsAbstract && (x.Name == typeName || x.FullName == typeName))
