@@ -30,6 +30,7 @@ namespace Valmevia.Tests
                 Directory.Delete(Persistent, true);
             Application.persistentDataPath = Persistent;
             TVStore.Paid = false;
+            TVStore.Orders.Clear();
             started = true;
             Player.Build.Start();
         }
