@@ -74,9 +74,9 @@ namespace Player
             string[] now = root == null ? new string[0] :
                 root.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<Camera>() == null).Select(t => t.gameObject.name).ToArray();
             foreach (string name in now.Except(shown))
-                Console.WriteLine("UI + " + name);
+                Console.WriteLine("UI + " + name + " @" + Engine.FrameCount);
             foreach (string name in shown.Except(now))
-                Console.WriteLine("UI - " + name);
+                Console.WriteLine("UI - " + name + " @" + Engine.FrameCount);
             shown = now;
         }
 
