@@ -83,18 +83,20 @@ namespace UnityEngine
 
         static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
-        public static T Load<T>(string path) where T : Object
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path, Type type)
         {
-            string key = typeof(T).Name + ":" + path;
+            string key = type.Name + ":" + path;
             Object asset;
-            if (loaded.TryGetValue(key, out asset) && asset) return asset as T;
-            asset = Read(typeof(T), Path.Combine(Root, path));
+            if (loaded.TryGetValue(key, out asset) && asset) return asset;
+            asset = Read(type, Path.Combine(Root, path));
             if (asset != null)
             {
                 asset.name = Path.GetFileName(path);
                 loaded[key] = asset;
             }
-            return asset as T;
+            return asset;
         }
 
         static Object Read(Type type, string file)

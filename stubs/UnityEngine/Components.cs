@@ -198,7 +198,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string CurrentState { get; private set; }
-        float stateStart;
+        float stateStart = Time.time;
 
         public void SetTrigger(string trigger) { Play(trigger); }
 

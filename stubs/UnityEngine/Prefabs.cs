@@ -11,8 +11,8 @@ namespace UnityEngine
     /// <summary>
     /// One object a line, two more spaces of indent for each child level:
     /// <c>Name: Component Component(field=value, field=value)</c>. Values are numbers, true/false, enum names, text,
-    /// (x,y) or (x,y,z), or @Root/Path to an object of the same prefab. <c>GameObject(tag=.., layer=.., active=..)</c>
-    /// sets the object itself.
+    /// (x,y) or (x,y,z), @Root/Path to an object of the same prefab, Res:Path to an asset, [a; b] for an array or list,
+    /// (field=value, ..) for a struct. <c>GameObject(tag=.., layer=.., active=..)</c> sets the object itself.
     /// </summary>
     internal static class PrefabLoader
     {
@@ -123,17 +123,25 @@ namespace UnityEngine
 
         static IEnumerable<KeyValuePair<string, string>> SplitFields(string s)
         {
+            foreach (string item in SplitTop(s, ','))
+            {
+                int eq = item.IndexOf('=');
+                if (eq > 0) yield return new KeyValuePair<string, string>(item.Substring(0, eq).Trim(), item.Substring(eq + 1).Trim());
+            }
+        }
+
+        /// <summary>Splits at the separators that stand outside brackets.</summary>
+        static IEnumerable<string> SplitTop(string s, char separator)
+        {
             int depth = 0, start = 0;
             for (int i = 0; i <= s.Length; i++)
             {
-                if (i < s.Length && s[i] == '(') depth++;
-                else if (i < s.Length && s[i] == ')') depth--;
-                else if (i == s.Length || s[i] == ',' && depth == 0)
+                if (i < s.Length && (s[i] == '(' || s[i] == '[')) depth++;
+                else if (i < s.Length && (s[i] == ')' || s[i] == ']')) depth--;
+                else if (i == s.Length || s[i] == separator && depth == 0)
                 {
-                    string item = s.Substring(start, i - start);
+                    yield return s.Substring(start, i - start);
                     start = i + 1;
-                    int eq = item.IndexOf('=');
-                    if (eq > 0) yield return new KeyValuePair<string, string>(item.Substring(0, eq).Trim(), item.Substring(eq + 1).Trim());
                 }
             }
         }
@@ -171,6 +179,25 @@ namespace UnityEngine
 
         static object Convert(Type type, string text, List<GameObject> roots)
         {
+            Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (element != null)
+            {
+                IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+                foreach (string item in SplitTop(text.Trim().TrimStart('[').TrimEnd(']'), ';'))
+                    items.Add(Convert(element, item.Trim(), roots));
+                if (!type.IsArray) return items;
+                Array array = Array.CreateInstance(element, items.Count);
+                items.CopyTo(array, 0);
+                return array;
+            }
+            if (text.StartsWith("Res:")) return Resources.Load(text.Substring(4), type);
+            if (type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.Namespace != "UnityEngine")
+            {
+                object value = Activator.CreateInstance(type);
+                foreach (var field in SplitFields(text.Trim().Substring(1, text.Trim().Length - 2)))
+                    Assign(value, field.Key, field.Value, roots);
+                return value;
+            }
             if (typeof(Object).IsAssignableFrom(type))
             {
                 string[] path = text.TrimStart('@').Split(new[] { '/' }, 2);
