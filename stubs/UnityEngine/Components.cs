@@ -29,7 +29,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public float depth;
 
         public static Camera main
         {
@@ -86,7 +85,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity = true;
-        public bool isKinematic;
     }
 
     /// <summary>Every collider overlaps as a sphere of radius times the largest lossy scale, at its position.</summary>

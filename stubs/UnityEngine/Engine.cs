@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public static string FirstScene { get { return sceneOrder.FirstOrDefault(); } }
 
-        internal static bool HasScene(string sceneName) { return buildScenes.ContainsKey(sceneName); }
-
         /// <summary>Destroys every root not kept across loads, then builds the scene's objects and wakes them.</summary>
         internal static void ActivateScene(string sceneName)
         {
@@ -133,15 +131,6 @@ namespace UnityEngine
             Advance(state);
             if (!state.handle.done) coroutines.Add(state);
             return state.handle;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (CoroutineState s in coroutines.Where(s => s.owner == (object)owner).ToArray())
-            {
-                s.handle.done = true;
-                coroutines.Remove(s);
-            }
         }
 
         class CoroutineState

@@ -58,8 +58,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -142,15 +140,13 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
             {
                 if (c is MonoBehaviour && !c.destroyed) Messages.Send(c, methodName, value);
             }
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string path)
         {
@@ -200,7 +196,6 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -209,8 +204,6 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>Finds and calls the engine's messages by name, from the most derived class upward, public or not.</summary>

@@ -94,28 +94,24 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
-    public class Selectable : UIBehaviour { }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         public UnityEvent onClick = new UnityEvent();
         public void OnPointerClick(PointerEventData eventData) { onClick.Invoke(); }
     }
 
-    public class Slider : Selectable
+    public class Slider : UIBehaviour
     {
         [SerializeField] private float m_Value;
         public float minValue;

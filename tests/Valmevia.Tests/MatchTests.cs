@@ -30,6 +30,7 @@ namespace Valmevia.Tests
             Assert.Null(GameObject.Find("UIRoot/LoadingWindow"));
             Assert.NotNull(GameObject.Find("UIRoot/FightWindow"));
 
+            // The Fish scene's own load reports for 100 frames; a way back before that would hand its completion to Loading.
             Engine.Run(4);
             Match.Still();
             Match.SetScore(Match.Player, 100);
