@@ -80,7 +80,8 @@ namespace Player
             shown = now;
         }
 
-        static bool Press(KeyCode key)
+        /// <summary>Presses a key and runs the two frames it is down and up in.</summary>
+        public static bool Press(KeyCode key)
         {
             Input.Press(key);
             Engine.Step();

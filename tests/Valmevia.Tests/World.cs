@@ -59,9 +59,7 @@ namespace Valmevia.Tests
 
         public static void Press(KeyCode key)
         {
-            Input.Press(key);
-            Engine.Step();
-            Engine.Step();
+            Player.Program.Press(key);
         }
 
         public static void WaitFor(Func<bool> condition, float seconds = 10f, string what = "condition")
