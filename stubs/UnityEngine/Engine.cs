@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
-        public static string ActiveScene { get; private set; }
 
         /// <summary>Raised after each frame; the Player and tests hook it.</summary>
         public static event Action FrameEnded;
@@ -55,7 +54,6 @@ namespace UnityEngine
             {
                 if (!root.keepOnLoad) DestroyNow(root);
             }
-            ActiveScene = sceneName;
             Debug.Log("Scene: " + sceneName);
             List<GameObject> built = PrefabLoader.Build(text, false);
             foreach (GameObject go in built) AwakeTree(go);
@@ -74,7 +72,6 @@ namespace UnityEngine
             Input.Clear();
             Physics.Clear();
             QuitRequested = false;
-            ActiveScene = null;
             FrameCount = 0;
             Time.time = 0;
         }
