@@ -4,14 +4,15 @@ using Valmevia;
 namespace Player
 {
     /// <summary>
-    /// The build's scene list, as the Unity player holds it: Logo first (GameApp, then LogoScene, so that GameApp
-    /// wakes first), then Login, Loading, Main and Fish, each with its Scene and m_Id set to the scene's name.
+    /// The build's scene list, as the Unity player holds it, in SceneId order: GsNone first, holding only GameApp, which
+    /// opens Logo; then Logo, Login, Loading, Main and Fish, each with its Scene and m_Id set to the scene's name.
     /// </summary>
     public static class Build
     {
         public static readonly string[][] Scenes =
         {
-            new[] { "Logo", Holding(typeof(GameApp), "enableLog=true") + "\n" + Holding(typeof(LogoScene), "m_Id=Logo") },
+            new[] { "GsNone", Holding(typeof(GameApp), "enableLog=true") },
+            new[] { "Logo", Holding(typeof(LogoScene), "m_Id=Logo") },
             new[] { "Login", Holding(typeof(LoginScene), "m_Id=Login") },
             new[] { "Loading", Holding(typeof(LoadingScene), "m_Id=Loading") },
             new[] { "Main", Holding(typeof(MainScene), "m_Id=Main") },

@@ -86,8 +86,8 @@ namespace Valmevia
             {
                 var configName = baseParsers[i];
                 // The indexer overwrites, so calling Initialize again replaces the pools instead
-                // of throwing.
-                group[configName] = Parse(configName);
+                // of throwing. Null from a failed read becomes an empty pool, as in ParseAllConfig.
+                group[configName] = Parse(configName) ?? new Dictionary<int, Config>();
             }
         }
 

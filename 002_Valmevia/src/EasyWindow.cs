@@ -59,6 +59,7 @@ namespace Valmevia
 
         private void OnMove(Vector2 vector2)
         {
+            if (fish == null) return;
             x = 0;
             y = 0;
             //摇杆反馈的xy

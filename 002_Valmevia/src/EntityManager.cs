@@ -164,10 +164,10 @@ namespace Valmevia
         /// </summary>
         public string GetFishName()
         {
-            // Draws from the front part of the array with Range(0, 54 - nameIdx). After two draws
-            // the upper argument is 52. The pick is then moved to the end so it is not drawn
-            // again.
-            int idx = RandomHelper.Range(0, fishIds.Length- 1 - nameIdx);
+            // Draws from the front part of the array with Range(0, 55 - nameIdx), which excludes
+            // the upper bound. After two draws the upper argument is 53. The pick is then moved to
+            // the end so it is not drawn again.
+            int idx = RandomHelper.Range(0, fishIds.Length - nameIdx);
             int index = fishIds[idx];
             ChangeArrary(idx);
             nameIdx++;

@@ -123,7 +123,7 @@ namespace Valmevia
         {
             foreach (Text text in sTextMap.Values)
             {
-                Destroy(text);
+                Destroy(text.gameObject);
             }
         }
 
@@ -324,7 +324,7 @@ namespace Valmevia
 
             if (nMinute > 0)
             {
-                strRet = "0" + nMinute;
+                strRet = nMinute.ToString("00");
             }
             else
             {

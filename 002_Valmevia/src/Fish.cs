@@ -88,9 +88,8 @@ namespace Valmevia
             }
             entityRoot = new GameObject(Name + EntityID);
             entityRoot.transform.position = pos;
-            // Level 1 reads index 0, so the Scale array needs at least as many entries as there
-            // are levels.
-            entityRoot.transform.localScale = new Vector3(config.Scale[Level - 1], config.Scale[Level - 1], config.Scale[Level - 1]);
+            // The level scale goes on the model in UpdateView; the root stays at full size.
+            entityRoot.transform.localScale = new Vector3(1, 1, 1);
             string prefabName = config.Res[0];
             fishModel = Singleton<ResourcesManager>.Instance.GetResource<GameObject>(prefabName, "Art/");
             fishModel = GameObject.Instantiate(fishModel) as GameObject;
@@ -528,7 +527,7 @@ namespace Valmevia
                             }
                             else if (Level == fish.Level)
                             {
-                                UpdateScore(-Level * config.EatFood);
+                                UpdateScore(-Level * config.EatFood, false);
                             }
                         }
 
@@ -578,12 +577,12 @@ namespace Valmevia
                                 // loses 4.
                                 int citeScore = Math.Abs(this.Level - fish.Level) * config.EatFood * this.Level;
                                 UpdateScore(citeScore);
-                                fish.UpdateScore(-citeScore);
+                                fish.UpdateScore(-citeScore, false);
                             }
                             else if (Level == fish.Level)
                             {
-                                UpdateScore(-Level * config.EatFood);
-                                fish.UpdateScore(-Level * config.EatFood);
+                                UpdateScore(-Level * config.EatFood, false);
+                                fish.UpdateScore(-Level * config.EatFood, false);
                             }
                         }
                     }
@@ -654,7 +653,7 @@ namespace Valmevia
             LevelConfig config = ConfigPool.GetConfig<LevelConfig>(this.Level);
             if (config != null)
             {
-                UpdateScore(-(this.Score - config.Score));
+                UpdateScore(-(this.Score - config.Score), false);
             }
         }
         /// <summary>

@@ -142,8 +142,8 @@ namespace Valmevia
             }
             
 
-            // Ids that are not in the saved list are not added, so a shard config added after the
-            // first save never gets its count stored.
+            // A configured id missing from the saved list gets its entry here.
+            if (!fishDebrises.Exists(d => d.id == id)) fishDebrises.Add(new FishDebris { id = id });
             for (int i = 0; i < fishDebrises.Count; i++)
             {
                 if (fishDebrises[i].id == id)
@@ -153,11 +153,11 @@ namespace Valmevia
             }
 
             int debrisNum =  GetDebrisNumToID(id);
-            // Reaching the configured count unlocks the fish and returns before WriteData, so that
-            // final count is not written to the save file.
+            // Reaching the configured count unlocks the fish; that count is saved first.
             if (debrisNum >= debrisConfig.Num)
             {
                 //解锁鱼
+                WriteData();
                 MonoSingleton<EntityManager>.Instance.UnLockFish(debrisConfig.FishID);
                 return;
             }

@@ -59,6 +59,9 @@ namespace Valmevia
                 }
             }
 
+            // No mapped character leaves nothing to draw.
+            if (chs.Count == 0) return null;
+
             int w = (int)size.x;
             int h = (int)size.y;
             // Glyphs sit side by side, e.g. 3 glyphs of 20x30 make a 60x30 texture.
@@ -90,6 +93,8 @@ namespace Valmevia
         {
             set
             {
+                // The glyph sprite made by the last set is freed with its texture.
+                if (image.sprite != null && image.sprite.name == "temp") { Destroy(image.sprite.texture); Destroy(image.sprite); }
                 image.sprite = GetSprite(value);
             }
         }

@@ -93,6 +93,7 @@ namespace Valmevia
         public float lastUpdateTime = 0f;
         private void Update()
         {
+            if (foodConfig == null) return;
             if (lastUpdateTime == 0f)
             {
                 lastUpdateTime = Time.time;

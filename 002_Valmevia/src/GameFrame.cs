@@ -22,9 +22,10 @@ public abstract class GameFrame : MonoBehaviour {
 
 	void Awake(){
 
-		if (game != null && game==this) 
+		if (game != null && game!=this) 
 		{
-			DestroyImmediate(game);
+			DestroyImmediate(gameObject);
+			return;
 		}
 		game = this;
 		DontDestroyOnLoad (this);

@@ -79,7 +79,7 @@ namespace Valmevia
                 return;
             }
             // Loads at once, with no fade and no async step.
-            if (CurrentSceneId.Length==0)  //如果当前没有场景，就直接跳转场景
+            if (!m_CurrentScene)  //如果当前没有场景，就直接跳转场景
             {
                 SceneManager.LoadScene(scene);
                 m_NextSceneId = "";
@@ -129,6 +129,7 @@ namespace Valmevia
                 }
                 else
                 {
+                    m_NextSceneId = "";
                     yield return new WaitForEndOfFrame();
                 }
 

@@ -73,9 +73,6 @@ namespace Valmevia
 
         void Start()
         {
-            // Start overwrites dataTotal with 6, so a SetDataTotal call made before Start has no
-            // effect.
-            dataTotal = 6;
             curNum = 0;
             InitChildrenList();
         }
@@ -119,18 +116,16 @@ namespace Valmevia
 
             try
             {
-                // The anonymous delegate here is a new instance each time, so RemoveListener finds
-                // no match, and every call to InitValue (each RePosition) adds one more listener.
-                curScroll.onValueChanged.RemoveListener(
-                    delegate (Vector2 value) { OnScrollValue(); });
+                // The method group matches the one added below, so each RePosition keeps a single
+                // listener.
+                curScroll.onValueChanged.RemoveListener(OnScrollValue);
             }
             catch (Exception e)
             {
                 Debuger.Log(e.ToString());
             }
 
-            curScroll.onValueChanged.AddListener(
-                delegate (Vector2 value) { OnScrollValue(); });
+            curScroll.onValueChanged.AddListener(OnScrollValue);
 
             // startPos records the content position at init; ResetPos and the snap logic in the
             // drag handlers depend on it.
@@ -245,7 +240,7 @@ namespace Valmevia
             return realIndex;
         }
 
-        void OnScrollValue()
+        void OnScrollValue(Vector2 value)
         {
             // The stored world corners are brought back into the content's local space each time,
             // because the content moves as it scrolls.
@@ -269,7 +264,7 @@ namespace Valmevia
                     float distance = item.localPosition.x - center.x;
                     int realIndex = 0;
                     //向下滑动到一定位置
-                    if (distance < -extents)
+                    if (distance < -extents && getRealIndex(item.localPosition + new Vector3(extents * 2, 0, 0)) < dataTotal)
                     {
                         Vector2 pos = item.localPosition;
                         pos.x += extents * 2;
@@ -280,7 +275,7 @@ namespace Valmevia
                     }
 
                     //向上滚动到一定位置
-                    if (distance > extents)
+                    if (distance > extents && getRealIndex(item.localPosition - new Vector3(extents * 2, 0, 0)) >= 0)
                     {
                         Vector2 pos = item.localPosition;
                         pos.x -= extents * 2;
@@ -303,7 +298,7 @@ namespace Valmevia
                     Transform item = mChildren[i];
                     float distance = item.localPosition.y - center.y;
                     //向下滑动到一定位置
-                    if (distance < -extents)
+                    if (distance < -extents && getRealIndex(item.localPosition + new Vector3(0, extents * 2, 0)) >= 0)
                     {
                         Vector2 pos = item.localPosition;
                         pos.y += extents * 2;
@@ -313,7 +308,7 @@ namespace Valmevia
                     }
 
                     //向上滚动到一定位置
-                    if (distance > extents)
+                    if (distance > extents && getRealIndex(item.localPosition - new Vector3(0, extents * 2, 0)) < dataTotal)
                     {
                         Vector2 pos = item.localPosition;
                         pos.y -= extents * 2;

@@ -80,7 +80,8 @@ namespace Valmevia
 
             // Sorts descending by score, so the entry at 0 is the highest.
             listNe.Sort((x, y) => -x.Score.CompareTo(y.Score));
-            // Assumes at least three entities; fewer would index past the list.
+            // The main fish is in the list, so with fewer than three entities the loop returns
+            // before it passes the end.
             for (int i = 0; i < 3; i++)
             {
                 if (fish.EntityID == listNe[i].EntityID)

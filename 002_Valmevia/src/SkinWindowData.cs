@@ -8,7 +8,7 @@ namespace Valmevia
     public class SelectItem
     {
         public ItemType itemType;
-        public Dictionary<string, Action> btnOnclick;
+        public Dictionary<string, Action> btnOnclick = new Dictionary<string, Action>();
 
         public List<RectTransform> transList = new List<RectTransform>();
 

@@ -75,6 +75,7 @@ public class SoundManager : MonoSingleton<SoundManager> {
         {
             audioList[i].Release();
         }
+        audioList.Clear();
     }
 
     public override void Release()

@@ -41,6 +41,7 @@ public class SpawnPool : MonoBehaviour
         if (pools.TryGetValue(name, out go))
         {
             Destroy(go, time);
+            pools.Remove(name);
         }
     }
 

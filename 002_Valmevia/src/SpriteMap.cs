@@ -41,8 +41,8 @@ public class SpriteMap : MonoBehaviour
         // the same name is added with no log.
         if(spriteList.Contains(sprite))
             Debug.Log("图片名称不能相同"+sprite.name);
-        // The sprite is always appended, even when the check above found it already in the list.
-        spriteList.Add(sprite);
+        else
+            spriteList.Add(sprite);
     }
 
     /// <summary>

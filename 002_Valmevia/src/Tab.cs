@@ -48,6 +48,7 @@ namespace Valmevia
                 Select(tabAndPage[i], (i == 0));
             }
             CurTabIndex = 0;
+            inited = true;
         }
 
         void SwitchTo(TabPage tabPage)

@@ -1,4 +1,7 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Valmevia.Tests
@@ -23,6 +26,26 @@ namespace Valmevia.Tests
             Assert.Equal(6, ConfigPool.GetPool<FishEffectConfig>().Count);
             Assert.Equal(2, Localization.GetSupported().Count);
             Assert.Null(ConfigPool.GetConfig<FishConfig>(999));
+
+            // A base table that is missing gives an empty pool.
+            string data = Path.Combine(World.Persistent, "data");
+            Directory.CreateDirectory(Path.Combine(data, "Resources", "Config"));
+            foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Resources", "Config")).Where(f => !f.EndsWith("FishEffectConfig.txt")))
+                File.Copy(file, Path.Combine(data, "Resources", "Config", Path.GetFileName(file)), true);
+            string assets = Application.dataPath;
+            Application.dataPath = data;
+            try
+            {
+                ConfigPool.Instance.Initialize();
+                Assert.Empty(ConfigPool.GetPool<FishEffectConfig>());
+                Assert.Null(ConfigPool.GetConfig<FishEffectConfig>(1));
+                Assert.NotNull(ConfigPool.GetConfig<FishConfig>(1));
+            }
+            finally
+            {
+                Application.dataPath = assets;
+                ConfigPool.Instance.Initialize();
+            }
         }
 
         [Fact]
@@ -77,6 +100,24 @@ namespace Valmevia.Tests
             Assert.False(TypeReflection.TryConvert("int", ref input, out value));
             Assert.Null(value);
             Assert.False(TypeReflection.TryConvert("Int", ref input, out value));
+
+            // Decimals read and write the same on a machine whose decimal mark is a comma.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                input = "1.5";
+                Assert.True(TypeReflection.TryConvert("float", ref input, out value));
+                Assert.Equal(1.5f, value);
+                input = "0.25;2&1.5";
+                Assert.True(TypeReflection.TryConvert("double[][]", ref input, out value));
+                Assert.Equal(0.25, ((double[][])value)[0][0]);
+                Assert.Equal("0.25;2", Utilities.ConvertToArrayString(((double[][])value)[0], ';'));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

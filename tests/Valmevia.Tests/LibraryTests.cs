@@ -52,6 +52,9 @@ namespace Valmevia.Tests
             Assert.True(plain.SetValueByField(2, "Kind", "food"));
             Assert.False(plain.SetValueByField(3, "Kind", "food"));
             Assert.Equal(2, plain.GetRowsByField("Kind", "food").Count);
+            string saved = Path.Combine(World.Persistent, "plain.txt");
+            Assert.True(plain.Write(saved));
+            Assert.Equal(2, CSVReader.Read(saved).GetRowsByField("Kind", "food").Count);
             Assert.Null(CSVReader.ReadResources("Tests/none"));
         }
 
@@ -99,6 +102,7 @@ namespace Valmevia.Tests
             Assert.Equal(new[] { "a", "b" }, Utilities.Split(" a ,,b", ',', '\\', StringSplitOptions.RemoveEmptyEntries, ' '));
             Assert.Equal(new List<int> { 0, 1, 2, 1, 4, 0 }, Utilities.MakeSeparatorList("a,b,", ',', '\\'));
             Assert.Equal("a;;c", Utilities.Concat(new[] { "a", "", "c" }, ';'));
+            Assert.Equal("a;;c", Utilities.Concat(new[] { "a", null, "c" }, ';'));
             Assert.Equal(string.Empty, Utilities.Concat(null, ';'));
             Assert.Equal(new[] { 1, 0, 3 }, Utilities.ConvertToArray<int>("1;;3", s => int.Parse(s), ';'));
             Assert.Null(Utilities.ConvertToArray<int>("1;x", s => int.Parse(s), ';'));
@@ -182,7 +186,7 @@ namespace Valmevia.Tests
             Assert.Equal("a/b/c", PathHelper.GetFullNameWithoutExt("a/b/c.txt"));
             Assert.Equal("c.txt", PathHelper.GetFileName("a/b/c.txt"));
             Assert.Equal("c", PathHelper.GetFileNameWithoutExt("a/b/c.txt"));
-            Assert.Equal("b", PathHelper.GetDirectoryName("a/b"));
+            Assert.Equal("b", PathHelper.GetDirectoryName("a/b/c.txt"));
             Assert.Equal(".txt", PathHelper.GetExtension("c.txt"));
             Assert.Equal("a", PathHelper.GetParentDirectory("a/b/"));
             Assert.Equal(string.Empty, PathHelper.GetParentDirectory("a"));
@@ -201,8 +205,18 @@ namespace Valmevia.Tests
             PathHelper.Move(Path.Combine(root, "b.txt"), Path.Combine(root, "c.txt"));
             Assert.Equal("a", File.ReadAllText(Path.Combine(root, "c.txt")));
             Assert.False(File.Exists(Path.Combine(root, "b.txt")));
+            File.WriteAllText(Path.Combine(root, "b.txt"), "b");
+            PathHelper.Copy(Path.Combine(root, "c.txt"), Path.Combine(root, "b.txt"), false);
+            PathHelper.Move(Path.Combine(root, "none.txt"), Path.Combine(root, "c.txt"));
+            Assert.Equal("b", File.ReadAllText(Path.Combine(root, "b.txt")));
+            Assert.Equal("a", File.ReadAllText(Path.Combine(root, "c.txt")));
             PathHelper.CopyDirectory(Path.Combine(root, "src"), Path.Combine(root, "src", "inside"));
             Assert.False(Directory.Exists(Path.Combine(root, "src", "inside")));
+            PathHelper.CopyDirectory(Path.Combine(root, "src"), Path.Combine(root, "src2"));
+            Assert.Equal(new[] { "a.txt" }, PathHelper.GetFilesRelative(Path.Combine(root, "src2") + "/", null));
+            Assert.True(Directory.Exists(Path.Combine(root, "src2", "deep")));
+            Assert.Throws<IOException>(() => PathHelper.Delete(Path.Combine(root, "src2"), false));
+            Assert.True(File.Exists(Path.Combine(root, "src2", "a.txt")));
             PathHelper.Delete(root);
             Assert.False(Directory.Exists(root));
 

@@ -53,6 +53,8 @@ namespace Valmevia.Tests
             Match.Start();
             Fish player = Match.Player;
             Assert.NotNull(player.EntityTransform.Find("Fish/skin/Bip01/GD01/Effect01(Clone)"));
+            Assert.Equal(Vector3.one, player.EntityTransform.localScale);
+            Assert.Equal(Vector3.one * player.config.Scale[0], player.EntityTransform.Find("Fish").localScale);
 
             var monsters = Match.Monsters;
             Assert.Equal(ConfigPool.GetConfig<GlobalConfig>(1).FishCount, monsters.Count);
@@ -202,6 +204,7 @@ namespace Valmevia.Tests
             Assert.Equal(Vector3.one * player.config.Scale[2], player.EntityTransform.Find("Fish").localScale);
             Assert.Equal(1, small.Score);
             Assert.Equal(1, small.Level);
+            Assert.Equal(0, small.KillCount);
             Assert.False(small.HeadCapsuleCollider.enabled);
             Engine.Run(0.2f);
             Assert.True(small.EntityTransform.localScale.x < 0.5f);
@@ -239,6 +242,7 @@ namespace Valmevia.Tests
             Engine.Step();
             Assert.Equal(40 + 2 * eat, a.Score);
             Assert.Equal(35 - 2 * eat, b.Score);
+            Assert.Equal(0, b.KillCount);
             Assert.True(b.HeadCapsuleCollider.enabled);
 
             Match.SetScore(a, 20);
@@ -251,6 +255,7 @@ namespace Valmevia.Tests
             int cite = (3 - 1) * eat * 1;
             Assert.Equal(20 + cite, a.Score);
             Assert.Equal(100 - cite, b.Score);
+            Assert.Equal(0, b.KillCount);
             Assert.False(a.isMove);
             Engine.Run(a.config.BackTime + 0.1f);
             Assert.True(a.isMove);

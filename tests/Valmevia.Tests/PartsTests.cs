@@ -50,7 +50,7 @@ namespace Valmevia.Tests
         {
             GameObject scroll = Spawn("Scroll",
                 "Scroll: RectTransform(sizeDelta=(300,100)) ScrollRect(content=@Scroll/Content, vertical=false)\n" +
-                "  Content: RectTransform ScrollLoop(cellX=100, cellY=100)\n" +
+                "  Content: RectTransform ScrollLoop(cellX=100, cellY=100, dataTotal=7)\n" +
                 string.Concat(Enumerable.Range(0, 5).Select(i => "    I" + i + ": RectTransform\n")));
             Transform content = scroll.transform.Find("Content");
             var loop = content.GetComponent<ScrollLoop>();
@@ -70,6 +70,22 @@ namespace Valmevia.Tests
             Assert.True(content.Find("I2").gameObject.activeSelf);
             Engine.Run(0.6f);
             Assert.Equal(-100f, content.localPosition.x, 3);
+
+            // The prefab's total of 7 lets a seventh item come in; dragged back past the start, only indexes from 0 come.
+            updates.Clear();
+            Pointer.Drag(content.gameObject, new Vector2(-400, 0));
+            Assert.Equal(new[] { 1, 6 }, updates.Single());
+            Engine.Run(0.6f);
+            updates.Clear();
+            Pointer.Drag(content.gameObject, new Vector2(500, 0));
+            Assert.Equal(new[] { new[] { 0, 0 }, new[] { 1, 1 } }, updates);
+
+            // Laid out again, it still moves each item once a scroll.
+            loop.SetDataTotal(20);
+            loop.RePosition();
+            updates.Clear();
+            Pointer.Drag(content.gameObject, new Vector2(-1000, 0));
+            Assert.Equal(Enumerable.Range(0, 5).Select(i => new[] { i, i + 5 }), updates);
         }
 
         [Fact]
@@ -151,6 +167,8 @@ namespace Valmevia.Tests
             Assert.True(a);
             Engine.Run(0.6f);
             Assert.False(a);
+            pool.AddGo("a", b);
+            Assert.Same(b, pool.pools["a"]);
             pools.Release("fx");
             Assert.False(c);
             Assert.Empty(pool.pools);
@@ -257,6 +275,15 @@ namespace Valmevia.Tests
             Texture2D glyphs = font.GetComponent<Image>().sprite.texture;
             Assert.Equal(4, glyphs.width);
             Assert.Equal(new[] { blue, blue, red, red }, glyphs.GetPixels(0, 0, 4, 1));
+            Sprite shown = font.GetComponent<Image>().sprite;
+            font.Text = "a";
+            Engine.Step();
+            Assert.False(shown);
+            Assert.False(glyphs);
+
+            var select = new SelectItem();
+            select.AddSelect(image.rectTransform, () => { });
+            Assert.True(select.btnOnclick.ContainsKey(image.name));
 
             Assert.Equal(new Vector3(500, 500, 0), root.transform.Find("Offset").localPosition);
             var rock = root.transform.Find("Rock").GetComponent<Obstacle>();

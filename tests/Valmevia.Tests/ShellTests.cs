@@ -156,6 +156,11 @@ namespace Valmevia.Tests
             Assert.Equal(1, MonoSingleton<EffectManager>.Instance.GeEffect(5).unLock);
             Assert.Equal(7, MonoSingleton<FishDebrisManager>.Instance.GetDebrisNumToID(4));
 
+            File.WriteAllText(Path.Combine(World.SaveFolder, "FishDebris.txt"), "[{\"ID\":1,\"Num\":0}]");
+            World.Start(keepSaves: true);
+            MonoSingleton<FishDebrisManager>.Instance.UpdateNum(2, 1);
+            Assert.Equal(1, MonoSingleton<FishDebrisManager>.Instance.GetDebrisNumToID(2));
+
             var before = ConfigPool.GetPool<FishConfig>();
             Assert.True(ConfigPool.Instance.Reload());
             Assert.NotSame(before, ConfigPool.GetPool<FishConfig>());

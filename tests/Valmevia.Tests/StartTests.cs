@@ -21,6 +21,11 @@ namespace Valmevia.Tests
             Assert.NotNull(GameObject.Find("Fish01(Clone)"));
             foreach (string file in new[] { "FishFile.txt", "EffectFile.txt", "FishDebris.txt" })
                 Assert.True(File.Exists(Path.Combine(World.SaveFolder, file)), file);
+
+            // The first scene loaded again brings a second GameApp, which goes at once and starts nothing.
+            UnityEngine.SceneManagement.SceneManager.LoadScene("GsNone");
+            Assert.Single(Engine.RootObjects, o => o.GetComponent<GameApp>() != null);
+            Assert.Equal("GsNone", MonoSingleton<LevelManager>.Instance.CurrentSceneId);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -689,9 +690,8 @@ namespace Valmevia
         private void WriteContent(StringBuilder builder)
         {
             int fieldCount = fieldNames.Length;
-            // Only the keyed store is enumerated, so this relies on the table having a primary
-            // key.
-            foreach (object[] row in dsWithPrimaryKey.Values)
+            // Rows come from whichever store the table's key type uses.
+            foreach (object[] row in primaryType == PrimaryKeyType.NoPrimaryKey ? dsNoPrimaryKey : (IEnumerable<object[]>)dsWithPrimaryKey.Values)
             {
                 for (int i = 0; i < fieldCount; ++i)
                 {
@@ -703,7 +703,7 @@ namespace Valmevia
                     else if (fieldTypeNames[i].EndsWith("[]"))
                         value = Utilities.ConvertToArrayString(row[i] as Array, ';');
                     else
-                        value = row[i] != null ? row[i].ToString() : String.Empty;
+                        value = row[i] != null ? Convert.ToString(row[i], CultureInfo.InvariantCulture) : String.Empty;
                     
                     if (i != fieldCount - 1)
                         builder.Append(value).Append(',');

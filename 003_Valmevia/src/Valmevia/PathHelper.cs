@@ -77,9 +77,9 @@ namespace Valmevia
                 return;
             }
             // This stops a folder from being copied into itself or its own subfolder, which would
-            // otherwise recurse without end. The prefix test also rejects siblings such as "data2"
-            // when the source is "data".
-            if (target.FullName.StartsWith(source.FullName, StringComparison.CurrentCultureIgnoreCase))
+            // otherwise recurse without end. Both names end in a separator, so a sibling such as
+            // "data2" is not taken for a subfolder of "data".
+            if ((target.FullName.TrimEnd('/', '\\') + Path.DirectorySeparatorChar).StartsWith(source.FullName.TrimEnd('/', '\\') + Path.DirectorySeparatorChar, StringComparison.CurrentCultureIgnoreCase))
             {
                 Debuger.LogError("父目录不能拷贝到子目录");
                 return;
@@ -93,9 +93,8 @@ namespace Valmevia
 
             for (int i = 0; i < files.Length; i++)
             {
-                // Existing target files are overwritten. The joined path always uses a backslash
-                // whatever the platform.
-                File.Copy(files[i].FullName, target.FullName + @"\" + files[i].Name, true);
+                // Existing target files are overwritten.
+                File.Copy(files[i].FullName, Path.Combine(target.FullName, files[i].Name), true);
             }
 
             DirectoryInfo[] allDir = source.GetDirectories();
@@ -103,7 +102,7 @@ namespace Valmevia
             {
                 // The recursion goes one level per subfolder and applies the same existence and
                 // nesting checks to each one.
-                CopyDirectory(allDir[j].FullName, target.FullName + @"\" + allDir[j].Name);
+                CopyDirectory(allDir[j].FullName, Path.Combine(target.FullName, allDir[j].Name));
             }
 
         }
@@ -111,10 +110,9 @@ namespace Valmevia
         public static string GetFullNameWithoutExt(string fileName)
         {
             fileName = NormalizePath(fileName);
-            // The last dot anywhere in the path is used, so "dir.v2/file" becomes "dir" and the
-            // folder part is lost.
+            // Only a dot after the last separator starts an extension, so "dir.v2/file" stays whole.
             int index = fileName.LastIndexOf(ExtensionSeparatorChar);
-            if (index < 0)
+            if (index < 0 || index < fileName.LastIndexOf(AltDirectorySeparatorChar))
             {
                 return fileName;
             }
@@ -130,9 +128,9 @@ namespace Valmevia
         {
             if(Directory.Exists(path))
             {
-                // The recursive argument is ignored and the delete is always recursive. A path
-                // that names a file, or a path that does not exist, is left alone.
-                Directory.Delete(path, true);
+                // Without recursive a folder that is not empty throws. A path that names a file, or
+                // a path that does not exist, is left alone.
+                Directory.Delete(path, recursive);
             }
         }
 
@@ -159,9 +157,8 @@ namespace Valmevia
         /// <returns>相对目录名</returns>
         public static string GetDirectoryName(string path)
         {
-            // This returns the last path segment, so it gives a folder name only when the path
-            // ends at that folder. A trailing '/' yields an empty string.
-            return GetFileName(path);
+            // The last segment of the file's folder: "a/b/c.txt" gives "b".
+            return GetFileName(GetDirectoryFullName(path));
         }
 
         /// <summary>
@@ -244,8 +241,8 @@ namespace Valmevia
             try
             {
                 // The destination is removed first because File.Move fails when the destination
-                // already exists.
-                if (File.Exists(destFileName))
+                // already exists; it is kept when there is no source to replace it.
+                if (File.Exists(destFileName) && File.Exists(sourceFileName))
                 {
                     File.Delete(destFileName);
                 }
@@ -267,7 +264,7 @@ namespace Valmevia
         {
             try
             {
-                if (File.Exists(destFileName))
+                if (overwrite && File.Exists(destFileName) && File.Exists(sourceFileName))
                 {
                     File.Delete(destFileName);
                 }
@@ -333,9 +330,8 @@ namespace Valmevia
         {
             path = NormalizePath(path);
             fullPath = NormalizePath(fullPath);
-            // Every occurrence of path is removed, not only a leading one, and the leading '/'
-            // remains: ("a", "a/x") gives "/x".
-            return fullPath.Replace(path, string.Empty);
+            // Only a leading path is removed, and the leading '/' remains: ("a", "a/x") gives "/x".
+            return fullPath.StartsWith(path) ? fullPath.Substring(path.Length) : fullPath;
         }
 
 
@@ -438,9 +434,8 @@ namespace Valmevia
 
                 foreach (var file in files)
                 {
-                    // Relative results assume each entry starts with path plus one separator
-                    // character.
-                    results.Add(NormalizePath(relative ? file.Substring(path.Length + 1) : file));
+                    // Relative results drop path and the separator after it, given or not.
+                    results.Add(NormalizePath(relative ? file.Substring(path.Length).TrimStart('/', '\\') : file));
                 }
             }
             catch (Exception e)

@@ -317,7 +317,7 @@ namespace Valmevia
                     sb.Append(separatorArray);
                     continue;
                 }
-                sb.Append(value).Append(separatorArray);
+                sb.Append(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)).Append(separatorArray);
             }
 
             // Every element, null ones included, adds a trailing separator; the final one is cut
@@ -481,7 +481,7 @@ namespace Valmevia
 
             for (int i = 0; i < cnt; ++i)
             {
-                len += array[i].Length;
+                len += array[i] != null ? array[i].Length : 0;
             }
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder(len + 100);
