@@ -90,10 +90,10 @@ namespace Valmevia
             // Each column name must match a header field in FishConfig.
             return Parse<FishConfig>(ConfigSelector, (config, reader, values) =>
             {
-                // Array columns are split by CSVReader, not by the '|' or ':' constants above.
+                // Array columns are split by CSVReader, not by Config's '|' or ':' constants.
                 config.Res = reader.GetValueByField<string[]>("Res", values);
-                // A range, as the field's own comment says: presumably two values, but nothing
-                // here checks the length.
+                // One value per level, as Fish indexes it by Level - 1; nothing here checks the
+                // length.
                 config.Scale = reader.GetValueByField<float[]>("Scale", values);
                 config.Speed = reader.GetValueByField<float[]>("Speed", values);
                 config.AtkRang = reader.GetValueByField<float>("AtkRang", values);

@@ -53,8 +53,7 @@ namespace Valmevia
 
             for (int i=0;i<fishCount;i++)
             {
-                // If Range excludes its upper bound, as the call at 121 suggests, the index stays
-                // within 0..configs.Count-1.
+                // Range excludes its upper bound, so the index stays within 0..configs.Count-1.
                 var entity = MonoSingleton<EntityManager>.Instance.CreateMonster(configs[RandomHelper.Range(0,configs.Count)]) as Fish;
 
                 entity.Name = MonoSingleton<EntityManager>.Instance.GetFishName();

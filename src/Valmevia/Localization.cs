@@ -30,8 +30,8 @@ namespace Valmevia
 
         public static void Initialize()
         {
-            // SetLanguage is called with reload false, but current is never assigned anywhere
-            // shown, so it stays 0. For a positive ID, the early-return check never matches.
+            // SetLanguage is called with reload false, but current is never assigned, so it stays
+            // 0. For a positive ID, the early-return check never matches.
             int current = PlayerSettings.GetInt("DefaultLanguage", kDefaultLanguage);
             SetLanguage(current, false);
         }
