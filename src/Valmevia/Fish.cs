@@ -92,7 +92,7 @@ namespace Valmevia
             entityRoot.transform.localScale = new Vector3(1, 1, 1);
             string prefabName = config.Res[0];
             fishModel = Singleton<ResourcesManager>.Instance.GetResource<GameObject>(prefabName, "Art/");
-            fishModel = GameObject.Instantiate(fishModel) as GameObject;
+            fishModel = GameObject.Instantiate(fishModel);
             fishModel.name = "Fish";
             fishModel.transform.SetParent(entityRoot.transform, false);
             UpdateView();
@@ -171,8 +171,8 @@ namespace Valmevia
         public void CreateUIView()
         {
             string prefabName = config.Res[0];
-            fishModel = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(prefabName, "Art/")) as GameObject;
-            cameraGo = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(config.CameraName, "Camera/")) as GameObject;
+            fishModel = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(prefabName, "Art/"));
+            cameraGo = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(config.CameraName, "Camera/"));
             if (fishModel != null)
             {
                 cameraGo.transform.SetParent(fishModel.transform, false);
@@ -183,8 +183,8 @@ namespace Valmevia
         public void CreateSettlementUIView(Vector3 pos)
         {
             string prefabName = config.Res[0];
-            uiFishModel = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(prefabName, "Art/")) as GameObject;
-            cameraGo = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(config.SettlementCameraName, "Camera/")) as GameObject;
+            uiFishModel = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(prefabName, "Art/"));
+            cameraGo = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(config.SettlementCameraName, "Camera/"));
             if (uiFishModel != null)
             {
                 // Places the results-screen model far from the arena so it does not show up in the
@@ -259,7 +259,7 @@ namespace Valmevia
             }
             if (hangoverEffect == null)
             {
-                hangoverEffect = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(config.Res[0], "Art/Effect/")) as GameObject;
+                hangoverEffect = GameObject.Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>(config.Res[0], "Art/Effect/"));
                 if (HangoverTransform != null)
                 {
                     hangoverEffect.transform.SetParent(HangoverTransform, false);

@@ -58,7 +58,7 @@ namespace Valmevia
             GameObject go = Singleton<ResourcesManager>.Instance.GetResource<GameObject>(prefabName, "Art/Food/");
             if (go != null)
             {
-                go = GameObject.Instantiate(go) as GameObject;
+                go = GameObject.Instantiate(go);
             }
             int i = 0;
             // Tries up to 1000 random spots. If none is far enough from the others, the food stays

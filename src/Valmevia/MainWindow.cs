@@ -327,7 +327,7 @@ namespace Valmevia
                 {
                     sliderTransform.gameObject.SetActive(true);
                     // Fill ratio of owned to required fragments, e.g. 3 of 10 gives 0.3.
-                    float per = (float)(dbNum * 1.0f / fishDebrisConfig.Num);
+                    float per = dbNum * 1.0f / fishDebrisConfig.Num;
                     fishSlider.value = per;
                 }
                 sliderText.text = dbNum + "/" + fishDebrisConfig.Num;
@@ -451,7 +451,7 @@ namespace Valmevia
                 data["ShopPrice"] = config.Price;
                 data["ShopName"] = Localization.GetText(config.Name);
                 data["ShopType"] = "2";
-                data["ShopItemID"] = (int)efConfig.id;
+                data["ShopItemID"] = efConfig.id;
                 // Same store call as for fish, differing only in ShopType and item id.
                 PlatformPlugin.Call(1, data, BuyOver);
                 return;

@@ -179,11 +179,11 @@ namespace Valmevia
                     row = 0;
                     // With rowNumber 1 in horizontal mode, col equals i, so the items form one
                     // row.
-                    col = (int)(i / rowNumber);
+                    col = i / rowNumber;
                 }
                 else if (arrangeType == ArrangeType.Vertical)
                 {
-                    row = (int)(i / colNumber);
+                    row = i / colNumber;
                     col = 0;
                 }
 

@@ -28,7 +28,7 @@ public class SpriteManager : MonoSingleton<SpriteManager>
             Debuger.Log("资源不存在:" + type.ToString());
             return;
         }
-        GameObject go = GameObject.Instantiate(spriteRes) as GameObject;
+        GameObject go = GameObject.Instantiate(spriteRes);
         var spriteMap = go.GetComponent<SpriteMap>();
         go.transform.SetParent(transform);
         go.name = type;

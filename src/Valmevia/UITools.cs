@@ -16,7 +16,7 @@ namespace Valmevia
             var curChild = targetCount - parent.childCount;
             if (curChild > 0) {
                 for (int i = 0; i < curChild; i++) {
-                    Transform newItem_ = Instantiate(item_, item_.position, item_.rotation) as Transform;
+                    Transform newItem_ = Instantiate(item_, item_.position, item_.rotation);
                     newItem_.SetParent(parent);
                     newItem_.localScale = item_.localScale;
                 }
@@ -36,11 +36,11 @@ namespace Valmevia
             if (go == null) return default(T);
 
             var comp = go.GetComponent<T>();
-            if ((UnityEngine.Object)comp != null)
+            if (comp != null)
                 return comp;
 
             Transform t = go.transform.parent;
-            while ((UnityEngine.Object)t != (UnityEngine.Object)null && (UnityEngine.Object)comp == (UnityEngine.Object)null)
+            while (t != null && comp == null)
             {
                 comp = t.gameObject.GetComponent<T>();
                 t = t.parent;

@@ -38,13 +38,11 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T copy = (T)Cloner.Clone(original, null);
+            T copy = (T)Cloner.Clone(original);
             Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;

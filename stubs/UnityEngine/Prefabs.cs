@@ -221,7 +221,7 @@ namespace UnityEngine
     /// <summary>Instantiate: copies a GameObject tree with its components' serialized fields, pointing references inside the tree at the copies.</summary>
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent)
+        public static Object Clone(Object original)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null) return original is Material ? new Material((Material)original) : original;
@@ -231,7 +231,6 @@ namespace UnityEngine
             {
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
             }
-            if (parent != null) copy.transform.SetParentInternal(parent);
             Engine.AwakeTree(copy);
             return original is GameObject ? copy : map[original];
         }
