@@ -67,7 +67,7 @@ namespace Valmevia
                 // null.
                 return new Dictionary<int, Config>();
             }
-            return parsers[configName]();
+            return parser();
         }
 
         public Dictionary<KeyValuePair<int, int>, Config> DKParse(string configName)
@@ -77,7 +77,7 @@ namespace Valmevia
             {
                 return new Dictionary<KeyValuePair<int, int>, Config>();
             }
-            return dkparsers[configName]();
+            return parser();
         }
 
         public void ParseBaseConfig(Dictionary<string, Dictionary<int, Config>> group)

@@ -40,7 +40,6 @@ namespace Valmevia
         /// <returns></returns>
         public int GetEffectDebris(int rank)
         {
-            int id = 0;
             if (rank == 1)
             {
                 
@@ -65,7 +64,7 @@ namespace Valmevia
                 return 0;
             }
 
-            id = GetDebris();
+            int id = GetDebris();
             // A rolled shard is counted at once, even when GetDebris returned 0 because of a
             // config error.
             AddDebris(id);
@@ -75,7 +74,6 @@ namespace Valmevia
 
         private int GetDebris()
         {
-            int id = 0;
             Dictionary<int, Config> configs = ConfigPool.GetPool<FishDebrisConfig>();
             if (configs == null)
             {
@@ -107,7 +105,7 @@ namespace Valmevia
                 index +=1;
             }
 
-            return id;
+            return 0;
 
         }
     }

@@ -317,7 +317,6 @@ namespace Valmevia
             {
                 monster.ReleaseView();
             }
-            monster = null;
             entities.Remove(monsterID);
         }
 

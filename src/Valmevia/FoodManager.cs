@@ -74,7 +74,7 @@ namespace Valmevia
                 }
                 i++;
             }
-            foodList.Add(go); ;
+            foodList.Add(go);
         }
         public bool IsCreate(float x, float y)
         {

@@ -35,8 +35,7 @@ namespace Valmevia
             {
                 if (File.Exists(filePath))
                 {
-                    string content = File.ReadAllText(filePath);
-                    return content;
+                    return File.ReadAllText(filePath);
                 }
             }
             catch (Exception e)

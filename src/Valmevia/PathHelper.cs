@@ -338,12 +338,8 @@ namespace Valmevia
         public static string GetRelativeFromPathes(string refFullPath, string targetFullPath)
         {
             refFullPath = NormalizePath(refFullPath);
-            targetFullPath = NormalizePath(targetFullPath);
-            string fullPath = string.Empty;
-
             // Only the normalized target is returned; refFullPath has no effect on the result.
-            fullPath = targetFullPath;
-            return fullPath;
+            return NormalizePath(targetFullPath);
         }
 
         public static List<string> GetFilesRelative(string path, string[] filters, bool reverse = false)

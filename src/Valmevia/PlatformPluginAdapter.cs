@@ -29,10 +29,8 @@ namespace Valmevia
                 return;
             }
             adapter = this;
-            System.Type t = null;
             // This adapter always attaches TVPlatformPlugin to its own GameObject.
-            t = typeof(TVPlatformPlugin);
-            gameObject.AddComponent(t);
+            gameObject.AddComponent(typeof(TVPlatformPlugin));
         }
     }
 }

@@ -49,10 +49,9 @@ namespace Valmevia
             // The seed folds the 64-bit tick count into 32 bits by OR-ing the low and high halves
             // together.
             long a = DateTime.Now.Ticks;
-            int seed = 0;
             // OR, unlike XOR, can only set bits, so the seed leans toward values with many bits
             // set.
-            seed = (int)(a & 0xffffffffL) | (int)(a >> 32);
+            int seed = (int)(a & 0xffffffffL) | (int)(a >> 32);
             return new System.Random(seed);
         }
 

@@ -644,8 +644,7 @@ namespace Valmevia
             // The stream must be rewound before reading back what was just written.
             m.Seek(0, SeekOrigin.Begin);
 
-            object temp = b.Deserialize(m);
-            return (T)temp;
+            return (T)b.Deserialize(m);
         }
     }
 }
