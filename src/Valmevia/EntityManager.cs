@@ -24,7 +24,7 @@ namespace Valmevia
         /// <summary>
         /// 序列自增长ID
         /// </summary>
-        private uint id = 10000;
+        private uint id = kIdStart;
 
         /// <summary>
         /// 实体列表

@@ -9,8 +9,8 @@ namespace Valmevia
     public class FightWindow : TVWindow
     {
         public const int kTime = 10;
-        Text[] nameTexts = new Text[10];
-        Text[] scoreTexts = new Text[10];
+        Text[] nameTexts = new Text[kTime];
+        Text[] scoreTexts = new Text[kTime];
 
         Text timeText;
         float lastTime;

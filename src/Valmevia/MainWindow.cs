@@ -421,7 +421,7 @@ namespace Valmevia
                 selectImage.rectTransform.position = trans.position;
                 // Frame is 35 units larger than the target in each axis, e.g. 200x80 becomes
                 // 235x115.
-                selectImage.rectTransform.sizeDelta = new Vector2(trans.sizeDelta.x + 35, trans.sizeDelta.y + 35);
+                selectImage.rectTransform.sizeDelta = new Vector2(trans.sizeDelta.x + kSelectSize, trans.sizeDelta.y + kSelectSize);
             }
         }
 

@@ -18,7 +18,7 @@ namespace Valmevia
             List<SpriteRenderer> renders = new List<SpriteRenderer>(GetComponentsInChildren<SpriteRenderer>());
             for (int i = 0; i < renders.Count; i++)
             {
-                renders[i].sortingOrder = 5;
+                renders[i].sortingOrder = RenderLayer.Moveprompt;
             }
         }
     }

@@ -92,7 +92,7 @@ namespace Valmevia
                 {
                     selectImage.enabled = true;
                     selectImage.rectTransform.position = rect.position;
-                    selectImage.rectTransform.sizeDelta = new Vector2(rect.sizeDelta.x + 35, rect.sizeDelta.y + 35);
+                    selectImage.rectTransform.sizeDelta = new Vector2(rect.sizeDelta.x + kSelectSize, rect.sizeDelta.y + kSelectSize);
 
                 }
             }

@@ -58,7 +58,7 @@ namespace Valmevia
             {
                 selectImage.enabled = true;
                 selectImage.rectTransform.position = btn.position;
-                selectImage.rectTransform.sizeDelta = new Vector2(btn.sizeDelta.x + 35, btn.sizeDelta.y + 35);
+                selectImage.rectTransform.sizeDelta = new Vector2(btn.sizeDelta.x + kSelectSize, btn.sizeDelta.y + kSelectSize);
 
             }
         }

@@ -11,8 +11,7 @@ namespace Valmevia
             animator = GetComponent<Animator>();
             if (animator == null)
                 animator = transform.GetComponentInChildren<Animator>();
-            // Every sprite under this object is forced to sorting order 60, the same value as
-            // RenderLayer.EffectLayer.
+            // Every sprite under this object is forced to the sorting order RenderLayer.EffectLayer.
             List<SpriteRenderer> renders = new List<SpriteRenderer>(GetComponentsInChildren<SpriteRenderer>());
             for (int i = 0; i < transform.childCount; i++)
             {
@@ -20,7 +19,7 @@ namespace Valmevia
             }
             for (int i = 0; i < renders.Count; i++)
             {
-                renders[i].sortingOrder = 60;
+                renders[i].sortingOrder = RenderLayer.EffectLayer;
             }
         }
         /// <summary>
