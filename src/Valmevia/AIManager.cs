@@ -144,19 +144,19 @@ namespace Valmevia
                 fish.Move(tagX, tagY);
             }
         }
-        public float GetAngle(float a, float b)
+        public float GetAngle(float x, float y)
         {
-            float angle = Mathf.Atan2(b, a);
-            return angle * Mathf.Rad2Deg;
+            float radians = Mathf.Atan2(y, x);
+            return radians * Mathf.Rad2Deg;
         }
         /// <summary>
         /// Arguments are swapped compared with GetAngle and 90 is added, which turns the heading
         /// into the angle convention used by Fish.Rotate. For example, (1, 0) gives 90 + 90 = 180.
         /// </summary>
-        public float GetAIAngle(float a, float b)
+        public float GetAIAngle(float x, float y)
         {
-            float angle = Mathf.Atan2(a, b);
-            return angle * Mathf.Rad2Deg + 90f;
+            float radians = Mathf.Atan2(x, y);
+            return radians * Mathf.Rad2Deg + 90f;
         }
         private void AttackFish()
         {
@@ -164,11 +164,11 @@ namespace Valmevia
             {
                 return;
             }
-            float angleX = fish.EntityPos.x - atkFish.EntityPos.x;
-            float angleY = fish.EntityPos.y - atkFish.EntityPos.y;
+            float dx = fish.EntityPos.x - atkFish.EntityPos.x;
+            float dy = fish.EntityPos.y - atkFish.EntityPos.y;
             // The absolute value folds the angle into 0..180, so an angle just below 180 and one
             // just above it face the same way.
-            float angle = Mathf.Abs(GetAngle(angleX, angleY));
+            float angle = Mathf.Abs(GetAngle(dx, dy));
 
             // An angle near 90 means the prey is straight above or below. Forcing 270 gives
             // Fish.Rotate a value outside its 0..180 mirroring range.

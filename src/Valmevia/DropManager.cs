@@ -84,13 +84,13 @@ namespace Valmevia
             int index = 0;
             // Range excludes the upper bound, so num is 1..99.
             int num = RandomHelper.Range(1, 100);
-            // Each config owns a slice of temp values; with 3 configs temp is 33 and rolls 1..33
+            // Each config owns a slice of values; with 3 configs slice is 33 and rolls 1..33
             // map to config 1. Bounds are inclusive on both ends, so a shared edge such as 33 goes
             // to the lower slice. The last slice also takes the rolls that the rounding leaves.
-            int temp = 100 / configs.Count;
+            int slice = 100 / configs.Count;
             while (index < configs.Count)
             {
-                if (num >= index * temp && (num <= (index + 1) * temp || index == configs.Count - 1))
+                if (num >= index * slice && (num <= (index + 1) * slice || index == configs.Count - 1))
                 {
                     // This assumes the config keys run 1..Count with no gaps.
                     FishDebrisConfig debrisConfig = ConfigPool.GetConfig<FishDebrisConfig>(index + 1);

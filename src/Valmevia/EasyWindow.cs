@@ -96,9 +96,9 @@ namespace Valmevia
             base.OnAwake();
         }
 
-        public float GetAngle(float a, float b)
+        public float GetAngle(float x, float y)
         {
-            float radians = Mathf.Atan2(a, b);
+            float radians = Mathf.Atan2(x, y);
             return radians * 180 / Mathf.PI + 90;
         }
     }

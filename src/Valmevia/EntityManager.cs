@@ -215,9 +215,9 @@ namespace Valmevia
         {
             // Iterates a copy, because removing from a Dictionary while enumerating it throws.
             // Removed entities keep their views, since no ReleaseView is called here.
-            foreach (var go in new List<Entity>(entities.Values))
+            foreach (var entity in new List<Entity>(entities.Values))
             {
-                var fish = go as Fish;
+                var fish = entity as Fish;
                 if (fish != null && fish.camp == Camp.Player)
                 {
                     entities.Remove(fish.EntityID);
@@ -232,9 +232,9 @@ namespace Valmevia
         {
             // Returns the first player-camp fish found. AddMainEntity keeps at most one in the
             // dictionary.
-            foreach (var go in entities.Values)
+            foreach (var entity in entities.Values)
             {
-                var fish = go as Fish;
+                var fish = entity as Fish;
                 if (fish != null && fish.camp == Camp.Player)
                 {
                     return fish;
@@ -245,12 +245,12 @@ namespace Valmevia
         public List<Entity> GetAllEntitie()
         {
             // Returns a new list, so callers may add or remove entities while iterating it.
-            var tmpMonsterList = new List<Entity>();
+            var allEntities = new List<Entity>();
             foreach(var item in entities)
             {
-                tmpMonsterList.Add(item.Value);
+                allEntities.Add(item.Value);
             }
-            return tmpMonsterList;
+            return allEntities;
         }
 
         /// <summary>

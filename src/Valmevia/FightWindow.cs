@@ -8,9 +8,9 @@ namespace Valmevia
 {
     public class FightWindow : TVWindow
     {
-        public const int kTime = 10;
-        Text[] nameTexts = new Text[kTime];
-        Text[] scoreTexts = new Text[kTime];
+        public const int kRankCount = 10;
+        Text[] nameTexts = new Text[kRankCount];
+        Text[] scoreTexts = new Text[kRankCount];
 
         Text timeText;
         float lastTime;
@@ -33,7 +33,7 @@ namespace Valmevia
         protected override void OnAwake()
         {
             timeText = transform.Find("Time/TimeText").GetComponent<Text>();
-            for (int i = 0; i < kTime; i++)
+            for (int i = 0; i < kRankCount; i++)
             {
                 nameTexts[i] = transform.Find("Right/Bg/Rank_"+(i+1)+"/Name").GetComponent<Text>();
                 scoreTexts[i] = transform.Find("Right/Bg/Rank_"+(i+1)+"/Score").GetComponent<Text>();
@@ -213,11 +213,11 @@ namespace Valmevia
             scoreText.text = fish.Score.ToString();
             killText.text = fish.KillCount.ToString();
             lv.text = (fish.Level).ToString();
-            LevelConfig levelConfig = ConfigPool.GetConfig<LevelConfig>(fish.Level+1);
-            LevelConfig levelConfig2 = ConfigPool.GetConfig<LevelConfig>(fish.Level);
-            if (levelConfig != null)
+            LevelConfig nextLevelConfig = ConfigPool.GetConfig<LevelConfig>(fish.Level+1);
+            LevelConfig levelConfig = ConfigPool.GetConfig<LevelConfig>(fish.Level);
+            if (nextLevelConfig != null)
             {
-                float p = (fish.Score - levelConfig2.Score) * 1.0f / (levelConfig.Score - levelConfig2.Score);
+                float p = (fish.Score - levelConfig.Score) * 1.0f / (nextLevelConfig.Score - levelConfig.Score);
                 sliderBar.value = p;
             }
         }
@@ -229,15 +229,15 @@ namespace Valmevia
             int addScore = (int)args[1];
             if (addScore > 0)
             {
-                GameObject gameObject = Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>("AtkNum", "UI/UIWidget/"));
-                gameObject.transform.SetParent(transform, false);
+                GameObject atkNum = Instantiate(Singleton<ResourcesManager>.Instance.GetResource<GameObject>("AtkNum", "UI/UIWidget/"));
+                atkNum.transform.SetParent(transform, false);
                 Vector3 pos = WorldToUIPoint(MonoSingleton<WindowManager>.Instance.RootCanvas, effectPos);
-                gameObject.transform.position = new Vector3(pos.x, pos.y, 0);
-                Text text = gameObject.transform.GetComponentInChildren<Text>();
+                atkNum.transform.position = new Vector3(pos.x, pos.y, 0);
+                Text text = atkNum.transform.GetComponentInChildren<Text>();
                 text.text = addScore.ToString();
                 text.gameObject.SetActive(false);
                 text.gameObject.SetActive(true);
-                Destroy(gameObject, 2);
+                Destroy(atkNum, 2);
             }
             return false;
         }
@@ -249,7 +249,7 @@ namespace Valmevia
             //更新下排名
             entities.Sort((Entity x, Entity y) => {return -x.Score.CompareTo(y.Score);
             });
-            for (int i = 0; i < kTime; i++)
+            for (int i = 0; i < kRankCount; i++)
             {
                 if (i <= entities.Count-1)
                 {

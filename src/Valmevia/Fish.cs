@@ -321,23 +321,23 @@ namespace Valmevia
         public void Rotate(float angle)
         {
             fishAngle = angle;
-            float Ox = angle;
+            float tilt = angle;
             if (angle > 100f)
             {
-                Ox = 180 - angle;
+                tilt = 180 - angle;
             }
-            entityRoot.transform.eulerAngles = new Vector3(0, entityRoot.transform.eulerAngles.y, Ox / 2f * -1f);
-            float tag = angle;
+            entityRoot.transform.eulerAngles = new Vector3(0, entityRoot.transform.eulerAngles.y, tilt / 2f * -1f);
+            float yaw = angle;
             if (angle >= 0 && angle <= 180)
             {
-                tag = tag * -1;
+                yaw = yaw * -1;
             }
-            float x = entityRoot.transform.eulerAngles.z;
-            if (tag >= -190 && tag <= -170)
+            float z = entityRoot.transform.eulerAngles.z;
+            if (yaw >= -190 && yaw <= -170)
             {
-                x = 0;
+                z = 0;
             }
-            entityRoot.transform.eulerAngles = new Vector3(0, tag, x);
+            entityRoot.transform.eulerAngles = new Vector3(0, yaw, z);
         }
         public void Idle()
         {
@@ -417,9 +417,9 @@ namespace Valmevia
         /// </summary>
         public Vector3 GetNewPoint(Vector3 point, float angle, float dis)
         {
-            double x = angle * Math.PI / 180;
-            float dx = (float)Math.Cos(x) * dis;
-            float dy = -(float)Math.Sin(x) * dis;
+            double radians = angle * Math.PI / 180;
+            float dx = (float)Math.Cos(radians) * dis;
+            float dy = -(float)Math.Sin(radians) * dis;
             return new Vector3(point.x + dx, point.y + dy);
         }
         CapsuleCollider tailCapsuleCollider;
@@ -575,9 +575,9 @@ namespace Valmevia
                                 // For example, at level 1 against level 3 with EatFood 2, the
                                 // result is 2 * 2 * 1 = 4. This fish gains 4 and the bigger fish
                                 // loses 4.
-                                int citeScore = Math.Abs(this.Level - fish.Level) * config.EatFood * this.Level;
-                                UpdateScore(citeScore);
-                                fish.UpdateScore(-citeScore, false);
+                                int biteScore = Math.Abs(this.Level - fish.Level) * config.EatFood * this.Level;
+                                UpdateScore(biteScore);
+                                fish.UpdateScore(-biteScore, false);
                             }
                             else if (Level == fish.Level)
                             {

@@ -16,14 +16,14 @@ namespace Valmevia
         protected override void OnSceneInit()
         {
             List<FishConfig> configs = new List<FishConfig>();
-            var tmp = ConfigPool.GetPool<FishConfig>();
-            foreach(var var in tmp.Values)
+            var pool = ConfigPool.GetPool<FishConfig>();
+            foreach(var config in pool.Values)
             {
-                configs.Add(var as FishConfig);
+                configs.Add(config as FishConfig);
             }
             
             // Looks up key 1 directly, so the pool must hold a config with id 1.
-            var fishConfig = (tmp[1])as FishConfig;
+            var fishConfig = pool[1] as FishConfig;
 
             var info = ConfigPool.GetConfig<GlobalConfig>(1);
             // Without a GlobalConfig with id 1, fishCount stays 0 and no other fish are spawned.

@@ -65,11 +65,11 @@ namespace Valmevia
             // at its prefab position and is still added.
             while (i < 1000)
             {
-                float tag = RandomHelper.Range(foodConfig.Left, foodConfig.Right);
-                float tagY = RandomHelper.Range(foodConfig.Top, foodConfig.Bottom);
-                if (IsCreate(tag, tagY))
+                float posX = RandomHelper.Range(foodConfig.Left, foodConfig.Right);
+                float posY = RandomHelper.Range(foodConfig.Top, foodConfig.Bottom);
+                if (IsCreate(posX, posY))
                 {
-                    go.transform.position = new Vector3(tag, tagY);
+                    go.transform.position = new Vector3(posX, posY);
                     break;
                 }
                 i++;

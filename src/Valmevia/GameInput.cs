@@ -17,7 +17,7 @@ namespace Valmevia
         /// <summary>
         /// Boost budget in seconds, starting at GlobalConfig.SpeedUp.
         /// </summary>
-        private float hTime = 0;
+        private float boostTime = 0;
         private SpeedType speedType = SpeedType.None;
         private Fish fish;
         private GlobalConfig globalConfig;
@@ -26,7 +26,7 @@ namespace Valmevia
             globalConfig = ConfigPool.GetConfig<GlobalConfig>(1);
             if (globalConfig != null)
             {
-                hTime = globalConfig.SpeedUp;
+                boostTime = globalConfig.SpeedUp;
             }
         }
         private void Update()
@@ -72,9 +72,9 @@ namespace Valmevia
                     speedType = SpeedType.Up;
                 }
             }
-            // Each full second of boost costs one unit of hTime. With SpeedUp 3 the ticks leave 2,
-            // 1 and 0; the next tick reaches -1, which clamps to 0, switches to Up and resets the
-            // speed, about four seconds in.
+            // Each full second of boost costs one unit of boostTime. With SpeedUp 3 the ticks leave
+            // 2, 1 and 0; the next tick reaches -1, which clamps to 0, switches to Up and resets
+            // the speed, about four seconds in.
             if (speedType == SpeedType.Down)
             {
                 lastUpTime = 0;
@@ -85,10 +85,10 @@ namespace Valmevia
                 }
                 if (Time.time - lastDownTime >= 1)
                 {
-                    hTime--;
-                    if (hTime < 0f)
+                    boostTime--;
+                    if (boostTime < 0f)
                     {
-                        hTime = 0;
+                        boostTime = 0;
                         speedType = SpeedType.Up;
                         OnResetSpeed();
                     }
@@ -109,12 +109,12 @@ namespace Valmevia
                 }
                 if (Time.time - lastUpTime >= 1)
                 {
-                    hTime++;
+                    boostTime++;
                     lastUpTime = Time.time;
-                    Debuger.Log(hTime);
-                    if (hTime >= globalConfig.SpeedUp)
+                    Debuger.Log(boostTime);
+                    if (boostTime >= globalConfig.SpeedUp)
                     {
-                        hTime = globalConfig.SpeedUp;
+                        boostTime = globalConfig.SpeedUp;
                     }
                 }
             }
@@ -142,10 +142,10 @@ namespace Valmevia
         /// x goes first: Atan2(x, y) plus 90 degrees. Right (1,0) gives 180, up (0,1) gives 90,
         /// left gives 0, down gives 270, and no input (0,0) gives 90.
         /// </summary>
-        public float GetAngle(float a, float b)
+        public float GetAngle(float x, float y)
         {
-            float c = Mathf.Atan2(a, b);
-            return c * Mathf.Rad2Deg + 90f;
+            float radians = Mathf.Atan2(x, y);
+            return radians * Mathf.Rad2Deg + 90f;
         }
 
 

@@ -83,7 +83,7 @@ namespace Valmevia
         /// <summary>
         /// Starts at -1 so the first SelectFish(0) is not skipped as a repeat.
         /// </summary>
-        private int odx = -1;//记录上一次索引
+        private int lastIndex = -1;//记录上一次索引
 
         private int itemIndexX = 0;//横坐标位置
 
@@ -278,13 +278,13 @@ namespace Valmevia
 
 
             // Pressing against an end clamps to the same index, so the view is not rebuilt.
-            if (idx == odx)
+            if (idx == lastIndex)
             {
                 return;
             }
             else
             {
-                odx = idx;
+                lastIndex = idx;
             }
             // The old fish's preview model is released before the new one is created.
             if (fish != null)
@@ -435,13 +435,13 @@ namespace Valmevia
             {
                 return;
             }
-            FishEffect efConfig = fishEffects[idx];
+            FishEffect effect = fishEffects[idx];
             // A locked effect opens the platform store (ShopType "2") instead of being selected;
             // BuyOver handles the reply.
-            if (efConfig.unLock == 0)
+            if (effect.unLock == 0)
             {
 
-                FishEffectConfig config = ConfigPool.GetConfig<FishEffectConfig>(efConfig.id);
+                FishEffectConfig config = ConfigPool.GetConfig<FishEffectConfig>(effect.id);
                 if (config == null)
                 {
                     return;
@@ -451,7 +451,7 @@ namespace Valmevia
                 data["ShopPrice"] = config.Price;
                 data["ShopName"] = Localization.GetText(config.Name);
                 data["ShopType"] = "2";
-                data["ShopItemID"] = efConfig.id;
+                data["ShopItemID"] = effect.id;
                 // Same store call as for fish, differing only in ShopType and item id.
                 PlatformPlugin.Call(1, data, BuyOver);
                 return;
@@ -476,8 +476,8 @@ namespace Valmevia
         /// </summary>
         private void OnShowSelectEffect(int idx)
         {
-            FishEffect efConfig = fishEffects[idx];
-            FishEffectConfig config = ConfigPool.GetConfig<FishEffectConfig>(efConfig.id);
+            FishEffect effect = fishEffects[idx];
+            FishEffectConfig config = ConfigPool.GetConfig<FishEffectConfig>(effect.id);
 
             if (config != null)
             {
@@ -510,14 +510,14 @@ namespace Valmevia
 
         private void OnShowEffectInfo(int idx)
         {
-            FishEffect efConfig = fishEffects[idx];
+            FishEffect effect = fishEffects[idx];
             for (int i = 0; i < effectItems.Length; i++)
             {
                 EffectItem item = effectItems[i];
 
                 if (idx == i)
                 {
-                    if (efConfig.unLock == 1)
+                    if (effect.unLock == 1)
                     {
                         item.buyImg.enabled = false;
                     }

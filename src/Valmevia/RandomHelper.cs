@@ -48,10 +48,10 @@ namespace Valmevia
         {
             // The seed folds the 64-bit tick count into 32 bits by OR-ing the low and high halves
             // together.
-            long a = DateTime.Now.Ticks;
+            long ticks = DateTime.Now.Ticks;
             // OR, unlike XOR, can only set bits, so the seed leans toward values with many bits
             // set.
-            int seed = (int)(a & 0xffffffffL) | (int)(a >> 32);
+            int seed = (int)(ticks & 0xffffffffL) | (int)(ticks >> 32);
             return new System.Random(seed);
         }
 

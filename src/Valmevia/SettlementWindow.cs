@@ -75,16 +75,16 @@ namespace Valmevia
             {
                 return 0;
             }
-            List<Entity> listNe = MonoSingleton<EntityManager>.Instance.GetAllEntitie();
+            List<Entity> entities = MonoSingleton<EntityManager>.Instance.GetAllEntitie();
 
 
             // Sorts descending by score, so the entry at 0 is the highest.
-            listNe.Sort((x, y) => -x.Score.CompareTo(y.Score));
+            entities.Sort((x, y) => -x.Score.CompareTo(y.Score));
             // The main fish is in the list, so with fewer than three entities the loop returns
             // before it passes the end.
             for (int i = 0; i < 3; i++)
             {
-                if (fish.EntityID == listNe[i].EntityID)
+                if (fish.EntityID == entities[i].EntityID)
                 {
                     return i + 1;
                 }

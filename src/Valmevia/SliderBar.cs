@@ -38,8 +38,8 @@ namespace Valmevia
             }
             // Example: maxValue 1, fillMaxValue 200, value 0.5 gives a width of 100. The current
             // height is kept.
-            var xx = value / maxValue;
-            fillImage.rectTransform.sizeDelta = new Vector2(xx*fillMaxValue, fillImage.rectTransform.rect.height);
+            var ratio = value / maxValue;
+            fillImage.rectTransform.sizeDelta = new Vector2(ratio*fillMaxValue, fillImage.rectTransform.rect.height);
         }
     }
 }

@@ -11,14 +11,14 @@ namespace Valmevia
         public static void CopyFixNumChild(Transform parent, int targetCount) {
             if (parent == null || targetCount == 0) return;
             // 获取模板
-            Transform item_ = parent.GetChild(0);
+            Transform template = parent.GetChild(0);
             // 创建/删除Item
             var curChild = targetCount - parent.childCount;
             if (curChild > 0) {
                 for (int i = 0; i < curChild; i++) {
-                    Transform newItem_ = Instantiate(item_, item_.position, item_.rotation);
-                    newItem_.SetParent(parent);
-                    newItem_.localScale = item_.localScale;
+                    Transform newItem = Instantiate(template, template.position, template.rotation);
+                    newItem.SetParent(parent);
+                    newItem.localScale = template.localScale;
                 }
             } else {
                 for (int i = parent.childCount - 1; i >= targetCount; i--) {
