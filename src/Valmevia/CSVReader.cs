@@ -699,14 +699,14 @@ namespace Valmevia
                     // Arrays of arrays are written with '&' between the inner arrays and ';'
                     // between items. Other arrays use ';', and null cells become empty text.
                     if (fieldTypeNames[i].EndsWith("[][]"))
-                        value = Utilities.ConvertToArray2DString(row[i] as Array, '&', ';');
+                        value = Utilities.ConvertToArray2DString(row[i] as Array, TypeReflection.kSeparatorArray2D, TypeReflection.kSeparatorArray);
                     else if (fieldTypeNames[i].EndsWith("[]"))
-                        value = Utilities.ConvertToArrayString(row[i] as Array, ';');
+                        value = Utilities.ConvertToArrayString(row[i] as Array, TypeReflection.kSeparatorArray);
                     else
                         value = row[i] != null ? Convert.ToString(row[i], CultureInfo.InvariantCulture) : String.Empty;
                     
                     if (i != fieldCount - 1)
-                        builder.Append(value).Append(',');
+                        builder.Append(value).Append(kColumnSeparator);
                     else
                         builder.Append(value);
                 }
@@ -716,10 +716,10 @@ namespace Valmevia
 
         private void WriteHeader(StringBuilder builder)
         {
-            builder.AppendLine(Utilities.Concat(fieldNames, ','));
-            builder.AppendLine(Utilities.Concat(fieldTypeNames, ','));
+            builder.AppendLine(Utilities.Concat(fieldNames, kColumnSeparator));
+            builder.AppendLine(Utilities.Concat(fieldTypeNames, kColumnSeparator));
             // The key line is written back as it was stored.
-            builder.AppendLine(Utilities.Concat(primaryKeyStrings, ','));
+            builder.AppendLine(Utilities.Concat(primaryKeyStrings, kColumnSeparator));
         }
         #endregion
 
