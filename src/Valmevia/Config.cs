@@ -126,7 +126,7 @@ namespace Valmevia
             for (int i = 0; i < length; ++i)
             {
                 // Each parameter string is split on ':' into objects, one object array per effect.
-                values[i] = new KeyValuePair<string, object[]>(classNames[i], notNull ? (object[])Utilities.ConvertToObjects(parameters[i], ParamDeclaration) : null);
+                values[i] = new KeyValuePair<string, object[]>(classNames[i], notNull ? Utilities.ConvertToObjects(parameters[i], ParamDeclaration) : null);
             }
             return values;
         }
